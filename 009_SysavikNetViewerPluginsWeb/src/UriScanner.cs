@@ -1,0 +1,152 @@
+using System;
+using System.Net;
+using System.Diagnostics;
+using Sysavik.NetViewer.Plugins.API;
+
+namespace Sysavik.NetViewer.Plugins.Web
+{
+    /// <summary>
+    /// Checks a web address after the base class resolves its host, timing from request start to
+    /// response and reporting success, warning, timeout or an error code.
+    /// </summary>
+    public class UriScanner : DnsScanner
+    {
+        private readonly object locker = new object();
+
+        private volatile WebRequest request = null;
+        private volatile Stopwatch stopwatch = null;
+
+        public UriScanner(string address, ResponseTimeOptions options,
+            ScanCompletedCallback callback, object userObject) :
+            base(address, options, callback, userObject)
+        {
+        }
+
+        protected override void OnAddressResolved(IPAddress[] ipAddresses)
+        {
+            int errorCode;
+
+            // The lock keeps the timeout check in Tick and the response callback from seeing the
+            // request half set up.
+            lock (locker)
+            {
+                try
+                {
+                    this.request = WebRequest.Create(Address);
+                    // TimeoutSec is in seconds; 30 becomes 30000 ms here.
+                    request.Timeout = Options.TimeoutSec * 1000;
+                    
+                    // The stopwatch exists before BeginGetResponse so a fast callback or Tick
+                    // never finds it null.
+                    this.stopwatch = new Stopwatch();
+                    this.request.BeginGetResponse(GetResponseCallback, null);
+                    this.stopwatch.Start();
+                }
+                catch (WebException ex)
+                {
+                    errorCode = GetWebExceptionStatusErrorCode(ex.Status);
+                    OnError(errorCode, ex);
+                    Close();
+                }
+                catch (NotSupportedException ex)
+                {
+                    OnError(24, ex);
+                    Close();
+                }
+                catch (System.Security.SecurityException ex)
+                {
+                    OnError(25, ex);
+                    Close();
+                }
+                catch (UriFormatException ex)
+                {
+                    OnError(26, ex);
+                    Close();
+                }
+                catch (Exception ex)
+                {
+                    OnError(0, ex);
+                    Close();
+                }
+            }
+        }
+
+        private void GetResponseCallback(IAsyncResult ar)
+        {
+            lock (locker)
+            {
+                // Null means Tick already reported a timeout or setup failed, so a late reply must
+                // not report twice.
+                if (this.request == null)
+                    return;
+
+                try
+                {
+                    this.stopwatch.Stop();
+                    var milliseconds = this.stopwatch.ElapsedMilliseconds;
+
+                    // Closing the response releases the connection; only its arrival matters here.
+                    this.request.EndGetResponse(ar).Close();
+                    var message = string.Format("Connection established in {0} ms", milliseconds);
+
+                    var options = (ResponseTimeOptions)Options;
+                    // The warning needs AllowWarning; with WarningResponseTimeMs 500, a 600 ms
+                    // reply warns and a 500 ms one succeeds.
+                    if (options.AllowWarning && milliseconds > options.WarningResponseTimeMs)
+                        OnWarning(milliseconds, message);
+                    else
+                        OnSucceeded(milliseconds, message);
+                }
+                catch (WebException ex)
+                {
+                    var errorCode = GetWebExceptionStatusErrorCode(ex.Status);
+                    OnError(errorCode, ex);
+                }
+                catch (NotSupportedException ex)
+                {
+                    OnError(24, ex);
+                }
+                catch (System.Security.SecurityException ex)
+                {
+                    OnError(25, ex);
+                }
+                catch (UriFormatException ex)
+                {
+                    OnError(26, ex);
+                }
+                catch (Exception ex)
+                {
+                    OnError(0, ex);
+                }
+
+                // Runs after every outcome so the check reports once and Tick stops watching.
+                Close();
+            }
+        }
+
+        private void Close()
+        {
+            lock (locker)
+            {
+                this.request = null;
+            }
+        }
+
+        /// <summary>
+        /// Enforces the timeout itself, comparing elapsed time with the same TimeoutSec limit, and
+        /// reports code 20.
+        /// </summary>
+        public override void Tick()
+        {
+            lock (locker)
+            {
+                if (this.request != null &&
+                    this.stopwatch.ElapsedMilliseconds > Options.TimeoutSec * 1000)
+                {
+                    OnError(20, "");
+                    Close();
+                }
+            }
+        }
+    }
+}
