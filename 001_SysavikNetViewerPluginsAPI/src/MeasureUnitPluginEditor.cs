@@ -1,5 +1,4 @@
 using Sysavik.NetViewer;
-using Sysavik.NetViewer.DataView;
 using System.Collections.Generic;
 
 namespace Sysavik.NetViewer.Plugins.API

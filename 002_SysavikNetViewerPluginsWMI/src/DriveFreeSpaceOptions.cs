@@ -59,7 +59,7 @@ namespace Sysavik.NetViewer.Plugins.WMI
 
         public override MeasureUnit DefaultUnit
         {
-            get { return MeasureUnit.Megabytes; }
+            get { return MeasureUnit.MBytes; }
         }
     }
 }

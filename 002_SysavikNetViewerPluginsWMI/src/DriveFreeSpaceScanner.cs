@@ -109,7 +109,7 @@ namespace Sysavik.NetViewer.Plugins.WMI
 
         protected override WmiOperation Operation
         {
-            get { return WmiOperation.Min; }
+            get { return WmiOperation.Minimum; }
         }
 
         /// <summary>

@@ -8,12 +8,17 @@ namespace Sysavik.NetViewer.Plugins.ICMP
     /// </summary>
     public class MultiPingPlugin : Plugin
     {
+        public override string Name
+        {
+            get { return "MultiPing"; }
+        }
+
         public override ScannerOptions LoadOptions(IOptionsLoader loader)
         {
             return new MultiPingOptions(loader);
         }
 
-        public override Scanner CreateScanner(string address, ScannerOptions options, ScanCompletedCallback callback, object userObject)
+        public override Scanner CreateScanner(string address, Account account, ScannerOptions options, ScanCompletedCallback callback, object userObject)
         {
             // The options must be MultiPingOptions, as returned by LoadOptions; any other type
             // fails this cast.

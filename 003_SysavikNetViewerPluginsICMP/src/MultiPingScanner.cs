@@ -149,7 +149,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
                 ScanResult scanResult = scanResults[i];
                 if (scanResult != null)
                 {
-                    if (scanResult.State == ResultState.Succeeded)
+                    if (scanResult.State == ResultState.Active)
                     {
                         successCount++;
                         totalMs += scanResult.Value;

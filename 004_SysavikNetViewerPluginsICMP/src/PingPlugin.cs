@@ -11,12 +11,17 @@ namespace Sysavik.NetViewer.Plugins.ICMP
 	/// </summary>
 	public class PingPlugin : Plugin
 	{
+		public override string Name
+		{
+			get { return "Ping"; }
+		}
+
 		public override ScannerOptions LoadOptions(IOptionsLoader loader)
 		{
 			return new PingOptions(loader);
 		}
 
-		public override Scanner CreateScanner(string address, ScannerOptions options, ScanCompletedCallback callback, object userObject)
+		public override Scanner CreateScanner(string address, Account account, ScannerOptions options, ScanCompletedCallback callback, object userObject)
 		{
 			// The cast assumes options came from LoadOptions of this plugin; other option types
 			// throw InvalidCastException.

@@ -5,6 +5,11 @@ namespace Sysavik.NetViewer.Plugins.TCP
 {
     public class TcpConnectPlugin : Plugin
     {
+        public override string Name
+        {
+            get { return "TcpConnect"; }
+        }
+
         /// <summary>
         /// Settings are read as SocketOptions, which the scanner relies on for Port, warning and
         /// timeout values.
@@ -14,9 +19,9 @@ namespace Sysavik.NetViewer.Plugins.TCP
             return new SocketOptions(loader);
         }
 
-        public override Scanner CreateScanner(string address, ScannerOptions options, ScanCompletedCallback callback, object userObject)
+        public override Scanner CreateScanner(string address, Account account, ScannerOptions options, ScanCompletedCallback callback, object userObject)
         {
-            return new TcpConnectScanner(address, options, callback, userObject);
+            return new TcpConnectScanner(address, (SocketOptions) options, callback, userObject);
         }
 
         /// <summary>

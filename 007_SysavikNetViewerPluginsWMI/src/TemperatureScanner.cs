@@ -11,10 +11,11 @@ namespace Sysavik.NetViewer.Plugins.WMI
         readonly TemperatureOptions temperatureOptions;
 
         public TemperatureScanner(string address,
+            Account account,
             TemperatureOptions options,
             ScanCompletedCallback callback,
             object userObject)
-            : base(address, options, callback, userObject)
+            : base(address, account, options, callback, userObject)
         {
             temperatureOptions = options;
         }
@@ -67,7 +68,7 @@ namespace Sysavik.NetViewer.Plugins.WMI
         /// </summary>
         protected override WmiOperation Operation
         {
-            get { return WmiOperation.Max; }
+            get { return WmiOperation.Maximum; }
         }
 
         /// <summary>

@@ -8,12 +8,17 @@ namespace Sysavik.NetViewer.Plugins.Web
     /// </summary>
     public class WebRequestPlugin : Plugin
     {
+        public override string Name
+        {
+            get { return "WebRequest"; }
+        }
+
         public override ScannerOptions LoadOptions(IOptionsLoader loader)
         {
             return new WebRequestOptions(loader);
         }
 
-        public override Scanner CreateScanner(string address, ScannerOptions options, ScanCompletedCallback callback, object userObject)
+        public override Scanner CreateScanner(string address, Account account, ScannerOptions options, ScanCompletedCallback callback, object userObject)
         {
             return new WebRequestScanner(address, options, callback, userObject);
         }

@@ -39,11 +39,11 @@ namespace Sysavik.NetViewer.Plugins.SNMP
             // Временная совместимость
             string sOid = loader.GetStringDef("OID", string.Empty);
             // A missing or empty "OID" falls back to "Process.Count" and forces the measure unit
-            // to Int, so a device saved without an OID still gets a usable target.
+            // to Pieces, so a device saved without an OID still gets a usable target.
             if (string.IsNullOrEmpty(sOid))
             {
                 sOid = "Process.Count";
-                MeasureUnit = MeasureUnit.Int;
+                MeasureUnit = MeasureUnit.Pieces;
             }
 
             // OidList always holds at least this one entry after construction; Save reads index 0

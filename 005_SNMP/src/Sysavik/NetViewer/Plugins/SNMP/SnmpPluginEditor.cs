@@ -47,6 +47,11 @@ namespace Sysavik.NetViewer.Plugins.SNMP
 
         private IMibBrowser m_mibBrowser;
 
+        public SnmpPluginEditor()
+        {
+            InitializeComponent();
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -394,9 +399,9 @@ namespace Sysavik.NetViewer.Plugins.SNMP
             m_mibBrowser = snmpOptions.MibBrowser;
             // Only the first OID is edited, and an empty OidList throws here.
             textBoxOID.Text = snmpOptions.OidList[0];
-            // The enum's numeric order must match the item order in comboBoxVersion. The same
-            // holds for the authentication and privacy combos below.
-            comboBoxVersion.SelectedIndex = (int)snmpOptions.Version;
+            // comboBoxVersion lists v1, v2c, v3, but SNMPv3 is 3, so item 2 maps to SNMPv3. The
+            // authentication and privacy combos below follow their enums' numeric order.
+            comboBoxVersion.SelectedIndex = snmpOptions.Version == SnmpVersion.SNMPv3 ? 2 : (int)snmpOptions.Version;
             textBoxCommunity.Text = snmpOptions.Community;
             textBoxUserName.Text = snmpOptions.UserName;
             comboBoxAuthentication.SelectedIndex = (int)snmpOptions.Authentication;
@@ -472,8 +477,8 @@ namespace Sysavik.NetViewer.Plugins.SNMP
             SnmpOptions snmpOptions = (SnmpOptions)options;
             snmpOptions.OidList.Clear();
             snmpOptions.OidList.Add(textBoxOID.Text.Trim());
-            // Index-to-enum casts rely on the same item order as in Init.
-            snmpOptions.Version = (SnmpVersion)comboBoxVersion.SelectedIndex;
+            // Index-to-enum casts rely on the same item order as in Init; item 2 is SNMPv3.
+            snmpOptions.Version = comboBoxVersion.SelectedIndex == 2 ? SnmpVersion.SNMPv3 : (SnmpVersion)comboBoxVersion.SelectedIndex;
             snmpOptions.Community = textBoxCommunity.Text.Trim();
             snmpOptions.UserName = textBoxUserName.Text.Trim();
             snmpOptions.Authentication = (AuthenticationMethod)comboBoxAuthentication.SelectedIndex;
@@ -553,12 +558,12 @@ namespace Sysavik.NetViewer.Plugins.SNMP
             if (m_mibBrowser.GetOidInfo(FindForm(), oidInfo))
             {
                 textBoxOID.Text = oidInfo.OID;
-                // A matching syntax switches the sibling unit editor to Ticks. Any other result
-                // resets it to Units only if it was Ticks, so a unit the user picked is kept.
+                // A matching syntax switches the sibling unit editor to TenMSec. Any other result
+                // resets it to None only if it was TenMSec, so a unit the user picked is kept.
                 if (string.Equals("SYNTAX", oidInfo.Syntax, StringComparison.InvariantCultureIgnoreCase))
-                    SetMeasureUnit(MeasureUnit.Ticks);
-                else if (GetMeasureUnit() == MeasureUnit.Ticks)
-                    SetMeasureUnit(MeasureUnit.Units);
+                    SetMeasureUnit(MeasureUnit.TenMSec);
+                else if (GetMeasureUnit() == MeasureUnit.TenMSec)
+                    SetMeasureUnit(MeasureUnit.None);
             }
             textBoxOID.Focus();
         }
@@ -588,8 +593,8 @@ namespace Sysavik.NetViewer.Plugins.SNMP
             {
                 return control.MeasureUnit;
             }
-            // With no unit editor present, Units is assumed.
-            return MeasureUnit.Units;
+            // With no unit editor present, None is assumed.
+            return MeasureUnit.None;
         }
 
         private void SetMeasureUnit(MeasureUnit unit)
