@@ -6,7 +6,7 @@ using System.Text;
 namespace Sysavik.NetViewer.Plugins.WMI
 {
     /// <summary>
-    /// Reads Win32_Volume over WMI. Operation Min makes the smallest free space among the returned
+    /// Reads Win32_Volume over WMI. Operation Minimum makes the smallest free space among the returned
     /// drives the measured value.
     /// </summary>
     public class DriveFreeSpaceScanner : AbstractWmiScanner
