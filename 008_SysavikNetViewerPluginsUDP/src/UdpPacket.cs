@@ -25,12 +25,17 @@ namespace Sysavik.NetViewer.Plugins.UDP
             this.callback = callback;
         }
 
+        private IPAddress AnyAddress
+        {
+            get { return remote.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any; }
+        }
+
         internal void Send(byte[] data, int localPort, bool waitForResponse)
         {
             try
             {
                 socket = new Socket(remote.AddressFamily, SocketType.Dgram, ProtocolType.Udp);
-                socket.Bind(new IPEndPoint(remote.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any, localPort));
+                socket.Bind(new IPEndPoint(AnyAddress, localPort));
                 if (waitForResponse)
                 {
                     // The receive is posted before the send, so no reply can come before it.
@@ -52,14 +57,14 @@ namespace Sysavik.NetViewer.Plugins.UDP
 
         private void BeginReceive()
         {
-            EndPoint from = new IPEndPoint(remote.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any, 0);
+            EndPoint from = new IPEndPoint(AnyAddress, 0);
             socket.BeginReceiveFrom(buffer, 0, buffer.Length, SocketFlags.None, ref from, OnReceive, null);
         }
 
         private void OnReceive(IAsyncResult ar)
         {
             int length;
-            EndPoint from = new IPEndPoint(remote.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any, 0);
+            EndPoint from = new IPEndPoint(AnyAddress, 0);
             try
             {
                 Socket s = socket;
