@@ -113,20 +113,18 @@ namespace Sysavik.NetViewer.Plugins.SNMP
     }
 
     /// <summary>
-    /// TimeTicks: hundredths of a second.
+    /// TimeTicks: hundredths of a second, an unsigned 32-bit value like Gauge32.
     /// </summary>
-    public class TimeTicksValue : SnmpValue
+    public class TimeTicksValue : GaugeValue
     {
-        private readonly uint ticks;
-
         public TimeTicksValue(uint ticks)
+            : base(ticks)
         {
-            this.ticks = ticks;
         }
 
         public override string ToString()
         {
-            return string.Format("{0} ({1})", ticks, TimeSpan.FromMilliseconds(ticks * 10.0));
+            return string.Format("{0} ({1})", GetValue(), TimeSpan.FromMilliseconds(GetValue() * 10.0));
         }
     }
 
