@@ -126,6 +126,11 @@ namespace Sysavik.NetViewer.Plugins.Tests
 
             stored["ValuePrefix"] = "missing=";
             Assert.Equal(50002, Scan(new ExternalPlugin(), "127.0.0.1", stored).ErrorCode);
+
+            // More output than a pipe holds comes before the value.
+            stored["Arguments"] = "-c \"yes | head -c 100000; echo value=7\"";
+            stored["ValuePrefix"] = "value=";
+            Assert.Equal(7, Scan(new ExternalPlugin(), "127.0.0.1", stored).Value);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 using Sysavik.NetViewer.Plugins.API;
 
@@ -102,6 +103,8 @@ namespace Sysavik.NetViewer.Plugins.Ext
           Stopwatch stopwatch = new Stopwatch();
           stopwatch.Start();
           process.Start();
+          // Standard output is read while the program runs, so a full pipe cannot block it.
+          Task<string> output = o.ExtractValue ? process.StandardOutput.ReadToEndAsync() : null;
           // TimeoutSec is in seconds; WaitForExit takes milliseconds.
           bool exit = process.WaitForExit(o.TimeoutSec * 1000);
           if (!exit)
@@ -120,7 +123,7 @@ namespace Sysavik.NetViewer.Plugins.Ext
           string message = String.Format("Command completed in {0} ms, exit code: {1}", runTime, exitCode);
           if (o.ExtractValue)
           {
-            message = process.StandardOutput.ReadToEnd().Trim();
+            message = output.Result.Trim();
             int start = 0;
             if (!String.IsNullOrEmpty(o.ValuePrefix))
             {
