@@ -39,7 +39,7 @@ namespace Sysavik.NetViewer.Plugins.Web
                     stopwatch = new Stopwatch();
                     stopwatch.Start();
 
-                    request.BeginGetResponse(GetResponseCallback, null);
+                    request.BeginGetResponse(GetResponseCallback, request);
                 }
                 catch (WebException e)
                 {
@@ -72,14 +72,18 @@ namespace Sysavik.NetViewer.Plugins.Web
         
         /// <summary>
         /// May run on a pool thread after Tick has already reported a timeout; a null request means
-        /// the result was reported, so it is dropped.
+        /// the result was reported, so the request is only ended and its response closed.
         /// </summary>
         private void GetResponseCallback(IAsyncResult ar)
         {
             lock (locker)
             {
                 if (request == null)
+                {
+                    try { ((WebRequest)ar.AsyncState).EndGetResponse(ar).Close(); }
+                    catch (WebException e) { if (e.Response != null) e.Response.Close(); }
                     return;
+                }
 
                 try
                 {
@@ -108,6 +112,10 @@ namespace Sysavik.NetViewer.Plugins.Web
                 }
                 catch (WebException e)
                 {
+                    // An error status such as 404 comes with a response; closing it releases the
+                    // connection.
+                    if (e.Response != null)
+                        e.Response.Close();
                     int errorCode = GetWebExceptionStatusErrorCode(e.Status);
                     OnError(errorCode, e);
                 }
@@ -143,7 +151,7 @@ namespace Sysavik.NetViewer.Plugins.Web
 
         /// <summary>
         /// Timeout check driven by the host, independent of request.Timeout; it fires once, since
-        /// Close clears the request.
+        /// Close clears the request. The request is aborted after Close, so its callback only ends it.
         /// </summary>
         public override void Tick()
         {
@@ -151,8 +159,10 @@ namespace Sysavik.NetViewer.Plugins.Web
             {
                 if (request != null && stopwatch.ElapsedMilliseconds > Options.TimeoutSec * 1000)
                 {
+                    WebRequest timedOut = request;
                     OnError(ERR_TIMED_OUT, "");
                     Close();
+                    timedOut.Abort();
                 }
             }
         }
