@@ -39,7 +39,7 @@ namespace Sysavik.NetViewer.Plugins.Web
                     // The stopwatch exists before BeginGetResponse so a fast callback or Tick
                     // never finds it null.
                     this.stopwatch = new Stopwatch();
-                    this.request.BeginGetResponse(GetResponseCallback, null);
+                    this.request.BeginGetResponse(GetResponseCallback, this.request);
                     this.stopwatch.Start();
                 }
                 catch (WebException ex)
@@ -75,10 +75,14 @@ namespace Sysavik.NetViewer.Plugins.Web
         {
             lock (locker)
             {
-                // Null means Tick already reported a timeout or setup failed, so a late reply must
-                // not report twice.
+                // Null means Tick already reported a timeout and aborted the request, so a late
+                // reply must not report twice; it is only ended and its response closed.
                 if (this.request == null)
+                {
+                    try { ((WebRequest)ar.AsyncState).EndGetResponse(ar).Close(); }
+                    catch (WebException ex) { if (ex.Response != null) ex.Response.Close(); }
                     return;
+                }
 
                 try
                 {
@@ -99,6 +103,10 @@ namespace Sysavik.NetViewer.Plugins.Web
                 }
                 catch (WebException ex)
                 {
+                    // An error status such as 404 comes with a response; closing it releases the
+                    // connection.
+                    if (ex.Response != null)
+                        ex.Response.Close();
                     var errorCode = GetWebExceptionStatusErrorCode(ex.Status);
                     OnError(errorCode, ex);
                 }
@@ -134,7 +142,7 @@ namespace Sysavik.NetViewer.Plugins.Web
 
         /// <summary>
         /// Enforces the timeout itself, comparing elapsed time with the same TimeoutSec limit, and
-        /// reports code 20.
+        /// reports code 20. The request is aborted after Close, so its callback only ends it.
         /// </summary>
         public override void Tick()
         {
@@ -143,8 +151,10 @@ namespace Sysavik.NetViewer.Plugins.Web
                 if (this.request != null &&
                     this.stopwatch.ElapsedMilliseconds > Options.TimeoutSec * 1000)
                 {
+                    var timedOut = this.request;
                     OnError(20, "");
                     Close();
+                    timedOut.Abort();
                 }
             }
         }
