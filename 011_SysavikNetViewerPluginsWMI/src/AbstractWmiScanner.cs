@@ -106,17 +106,18 @@ namespace Sysavik.NetViewer.Plugins.WMI
                 using (ManagementObjectSearcher objectSearcher = new ManagementObjectSearcher(managementScope, objectQuery, enumerationOptions))
                 {
                     List<PropertyData> value = new List<PropertyData>();
+                    List<ManagementBaseObject> objects = new List<ManagementBaseObject>();
                     foreach (ManagementBaseObject managementObject in objectSearcher.Get())
                     {
-                        // Each object is disposed after its properties are copied.
-                        using (managementObject)
+                        // A property reads its value from its object, so each object is disposed
+                        // only after the values are read below.
+                        objects.Add(managementObject);
+                        foreach (PropertyData prop in managementObject.Properties)
                         {
-                            foreach (PropertyData prop in managementObject.Properties)
-                            {
-                                value.Add(prop);
-                            }
+                            value.Add(prop);
                         }
                     }
+                    try
                     {
                         // Details are built from every property, including ones that do not decode
                         // to a number.
@@ -141,6 +142,13 @@ namespace Sysavik.NetViewer.Plugins.WMI
                         }
 
                         ProcessValues(data, details);
+                    }
+                    finally
+                    {
+                        foreach (ManagementBaseObject managementObject in objects)
+                        {
+                            managementObject.Dispose();
+                        }
                     }
                 }
             }
