@@ -4,6 +4,8 @@ using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Windows.Forms;
 using Sysavik.NetViewer.Plugins.API;
 using Sysavik.NetViewer.Plugins.Ext;
 using Sysavik.NetViewer.Plugins.ICMP;
@@ -98,6 +100,44 @@ namespace Sysavik.NetViewer.Plugins.Tests
                 editor.Apply(edited);
                 Assert.Equal(version, ((int)edited.Version).ToString());
             }
+        }
+
+        private class TimeTicksBrowser : IMibBrowser
+        {
+            public bool GetOidInfo(Form ownerForm, OidInfo oidInfo)
+            {
+                oidInfo.OID = "1.3.6.1.2.1.1.3.0";
+                oidInfo.Syntax = "TimeTicks";
+                return true;
+            }
+        }
+
+        [Fact]
+        public void SnmpEditorTakesTicksFromTheMibBrowser()
+        {
+            var plugin = new SnmpPlugin();
+            var options = (SnmpOptions)plugin.LoadOptions(new Options());
+            options.MibBrowser = new TimeTicksBrowser();
+            List<IPluginEditor> editors = plugin.GetEditors().ToList();
+            var panel = new Panel();
+            foreach (IPluginEditor editor in editors)
+            {
+                panel.Controls.Add((Control)editor);
+            }
+            foreach (IPluginEditor editor in editors)
+            {
+                editor.Init(options);
+            }
+            typeof(SnmpPluginEditor).GetMethod("buttonMibBrowser_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(editors[0], new object[] { null, EventArgs.Empty });
+            var edited = (SnmpOptions)plugin.LoadOptions(new Options());
+            foreach (IPluginEditor editor in editors)
+            {
+                editor.Apply(edited);
+            }
+            Assert.Equal("1.3.6.1.2.1.1.3.0", edited.OidList[0]);
+            Assert.Equal(MeasureUnit.TenMSec, edited.MeasureUnit);
+            panel.Dispose();
         }
     }
 

@@ -558,9 +558,9 @@ namespace Sysavik.NetViewer.Plugins.SNMP
             if (m_mibBrowser.GetOidInfo(FindForm(), oidInfo))
             {
                 textBoxOID.Text = oidInfo.OID;
-                // A matching syntax switches the sibling unit editor to TenMSec. Any other result
+                // A TimeTicks syntax switches the sibling unit editor to TenMSec. Any other result
                 // resets it to None only if it was TenMSec, so a unit the user picked is kept.
-                if (string.Equals("SYNTAX", oidInfo.Syntax, StringComparison.InvariantCultureIgnoreCase))
+                if (string.Equals("TimeTicks", oidInfo.Syntax, StringComparison.InvariantCultureIgnoreCase))
                     SetMeasureUnit(MeasureUnit.TenMSec);
                 else if (GetMeasureUnit() == MeasureUnit.TenMSec)
                     SetMeasureUnit(MeasureUnit.None);
