@@ -57,7 +57,7 @@ namespace Sysavik.NetViewer.Plugins.Ext
         ThreadPool.QueueUserWorkItem(ExecuteProcess, ipAddress);
       }
       catch (Exception e) {
-        OnError(0, e);
+        OnError(UnknownError, e);
       }
     }
 
@@ -112,7 +112,7 @@ namespace Sysavik.NetViewer.Plugins.Ext
             try { process.Kill(); }
             catch {}
 
-            OnError(20, "");
+            OnError(TimeoutError, "");
             return;
           }
           

@@ -93,7 +93,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
                         {
                             // A null reply counts as a failed request with error code 0 and no
                             // details.
-                            results[i] = ScanResult.Error(0, "");
+                            results[i] = ScanResult.Error(UnknownError, "");
                         }
                     }
                     catch (Exception ex)
@@ -193,7 +193,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
             }
 
             // Reached only when no slot holds a result.
-            base.OnError(0, details.ToString());
+            base.OnError(UnknownError, details.ToString());
         }
 
         private int GetErrorCode(Exception ex)
@@ -212,7 +212,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
                 ex = ex.InnerException;
             }
 
-            return 0;
+            return UnknownError;
         }
 
         private void OnException(Exception ex)

@@ -39,7 +39,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
 		{
 			if (e.Cancelled)
 			{
-				OnError(20, "");
+				OnError(TimeoutError, "");
 			}
 			else if (e.Error != null)
 			{
@@ -75,7 +75,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
 				}
 				else
 				{
-					OnError(0, "");
+					OnError(UnknownError, "");
 				}
 			}
 			// Runs after every outcome so each completed ping releases its Ping object.
@@ -98,7 +98,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
 				}
 				ex = ex.InnerException;
 			}
-			OnError(0, cause);
+			OnError(UnknownError, cause);
 		}
 
 		private void Close()

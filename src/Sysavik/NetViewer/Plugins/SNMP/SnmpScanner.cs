@@ -106,7 +106,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                 }
                 catch (Exception exception)
                 {
-                    OnError(0, exception);
+                    OnError(UnknownError, exception);
                 }
             }
         }
@@ -219,7 +219,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                     }
                     else
                     {
-                        OnError(0, error);
+                        OnError(UnknownError, error);
                         return;
                     }
                 }
@@ -334,7 +334,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                 }
                 catch (Exception exception)
                 {
-                    OnError(0, exception);
+                    OnError(UnknownError, exception);
                 }
             }
         }
@@ -355,7 +355,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                         stopwatch = null;
                         pendingSnmpRequest.Cancel();
                         pendingSnmpRequest = null;
-                        OnError(20, string.Empty);
+                        OnError(TimeoutError, string.Empty);
                     }
                 }                
             }

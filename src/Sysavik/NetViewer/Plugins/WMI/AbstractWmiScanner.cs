@@ -51,7 +51,7 @@ namespace Sysavik.NetViewer.Plugins.WMI
             }
             catch (Exception exception)
             {
-                OnError(0, exception);
+                OnError(UnknownError, exception);
             }
         }
 

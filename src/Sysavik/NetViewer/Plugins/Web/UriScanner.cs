@@ -50,22 +50,22 @@ namespace Sysavik.NetViewer.Plugins.Web
                 }
                 catch (NotSupportedException ex)
                 {
-                    OnError(24, ex);
+                    OnError(UnknownUriSchemeError, ex);
                     Close();
                 }
                 catch (System.Security.SecurityException ex)
                 {
-                    OnError(25, ex);
+                    OnError(AccessDeniedError, ex);
                     Close();
                 }
                 catch (UriFormatException ex)
                 {
-                    OnError(26, ex);
+                    OnError(InvalidUriError, ex);
                     Close();
                 }
                 catch (Exception ex)
                 {
-                    OnError(0, ex);
+                    OnError(UnknownError, ex);
                     Close();
                 }
             }
@@ -112,19 +112,19 @@ namespace Sysavik.NetViewer.Plugins.Web
                 }
                 catch (NotSupportedException ex)
                 {
-                    OnError(24, ex);
+                    OnError(UnknownUriSchemeError, ex);
                 }
                 catch (System.Security.SecurityException ex)
                 {
-                    OnError(25, ex);
+                    OnError(AccessDeniedError, ex);
                 }
                 catch (UriFormatException ex)
                 {
-                    OnError(26, ex);
+                    OnError(InvalidUriError, ex);
                 }
                 catch (Exception ex)
                 {
-                    OnError(0, ex);
+                    OnError(UnknownError, ex);
                 }
 
                 // Runs after every outcome so the check reports once and Tick stops watching.
@@ -142,7 +142,7 @@ namespace Sysavik.NetViewer.Plugins.Web
 
         /// <summary>
         /// Enforces the timeout itself, comparing elapsed time with the same TimeoutSec limit, and
-        /// reports code 20. The request is aborted after Close, so its callback only ends it.
+        /// reports TimeoutError. The request is aborted after Close, so its callback only ends it.
         /// </summary>
         public override void Tick()
         {
@@ -152,7 +152,7 @@ namespace Sysavik.NetViewer.Plugins.Web
                     this.stopwatch.ElapsedMilliseconds > Options.TimeoutSec * 1000)
                 {
                     var timedOut = this.request;
-                    OnError(20, "");
+                    OnError(TimeoutError, "");
                     Close();
                     timedOut.Abort();
                 }

@@ -7,11 +7,6 @@ namespace Sysavik.NetViewer.Plugins.Web
 {
     public class WebRequestScanner : DnsScanner
     {
-        private const int ERR_TIMED_OUT = 20;
-        private const int ERR_UNSUPPORTED_PROTOCOL = 24;
-        private const int ERR_REQUEST_BLOCKED_FOR_SECURITY = 25;
-        private const int ERR_INVALID_ADDRESS = 26;
-
         private readonly object locker = new object();
         volatile WebRequest request;
         volatile Stopwatch stopwatch;
@@ -49,22 +44,22 @@ namespace Sysavik.NetViewer.Plugins.Web
                 }
                 catch (NotSupportedException e)
                 {
-                    OnError(ERR_UNSUPPORTED_PROTOCOL, e);
+                    OnError(UnknownUriSchemeError, e);
                     Close();
                 }
                 catch (System.Security.SecurityException e)
                 {
-                    OnError(ERR_REQUEST_BLOCKED_FOR_SECURITY, e);
+                    OnError(AccessDeniedError, e);
                     Close();
                 }
                 catch (UriFormatException e)
                 {
-                    OnError(ERR_INVALID_ADDRESS, e);
+                    OnError(InvalidUriError, e);
                     Close();
                 }
                 catch (Exception e)
                 {
-                    OnError(0, e);
+                    OnError(UnknownError, e);
                     Close();
                 }
             }
@@ -121,19 +116,19 @@ namespace Sysavik.NetViewer.Plugins.Web
                 }
                 catch (NotSupportedException e)
                 {
-                    OnError(ERR_UNSUPPORTED_PROTOCOL, e);
+                    OnError(UnknownUriSchemeError, e);
                 }
                 catch (System.Security.SecurityException e)
                 {
-                    OnError(ERR_REQUEST_BLOCKED_FOR_SECURITY, e);
+                    OnError(AccessDeniedError, e);
                 }
                 catch (UriFormatException e)
                 {
-                    OnError(ERR_INVALID_ADDRESS, e);
+                    OnError(InvalidUriError, e);
                 }
                 catch (Exception e)
                 {
-                    OnError(0, e);
+                    OnError(UnknownError, e);
                 }
 
                 // Runs on every path so that Tick cannot report this scan again.
@@ -160,7 +155,7 @@ namespace Sysavik.NetViewer.Plugins.Web
                 if (request != null && stopwatch.ElapsedMilliseconds > Options.TimeoutSec * 1000)
                 {
                     WebRequest timedOut = request;
-                    OnError(ERR_TIMED_OUT, "");
+                    OnError(TimeoutError, "");
                     Close();
                     timedOut.Abort();
                 }
