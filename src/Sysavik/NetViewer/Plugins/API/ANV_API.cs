@@ -866,13 +866,13 @@ namespace Sysavik.NetViewer.Plugins.API
         {
             // Value must lie within the control's range (by default 0..100 for timeout and count,
             // 0..100000 for delay), or the assignment throws ArgumentOutOfRangeException.
-            edTimeout.Value = (int) options.TimeoutSec;
+            edTimeout.Value = options.TimeoutSec;
             // Minimum is set after Value, so a stored timeout of 0 is raised to 1 instead of
             // throwing.
             edTimeout.Minimum = 1;
 
-            edCheckCount.Value = (int) options.CheckCount;
-            edCheckDelay.Value = (int) options.CheckDelayMs;
+            edCheckCount.Value = options.CheckCount;
+            edCheckDelay.Value = options.CheckDelayMs;
 
             if (options.IsWizard)
             {

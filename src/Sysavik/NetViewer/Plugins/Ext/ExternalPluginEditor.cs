@@ -46,23 +46,23 @@ namespace Sysavik.NetViewer.Plugins.Ext
       cbInactiveByExitCode.Checked = o.InactiveByExitCode;
       // Ranges are set before Value, because NumericUpDown throws when Value falls outside
       // Minimum..Maximum.
-      edInactiveMinExitCode.Minimum = (Decimal)Int32.MinValue;
-      edInactiveMinExitCode.Maximum = (Decimal)Int32.MaxValue;
-      edInactiveMinExitCode.Value = (Decimal)o.InactiveMinExitCode;
-      edInactiveMaxExitCode.Minimum = (Decimal)Int32.MinValue;
-      edInactiveMaxExitCode.Maximum = (Decimal)Int32.MaxValue;
-      edInactiveMaxExitCode.Value = (Decimal)o.InactiveMaxExitCode;
+      edInactiveMinExitCode.Minimum = Int32.MinValue;
+      edInactiveMinExitCode.Maximum = Int32.MaxValue;
+      edInactiveMinExitCode.Value = o.InactiveMinExitCode;
+      edInactiveMaxExitCode.Minimum = Int32.MinValue;
+      edInactiveMaxExitCode.Maximum = Int32.MaxValue;
+      edInactiveMaxExitCode.Value = o.InactiveMaxExitCode;
       cbExtractValue.Checked = o.ExtractValue;
       edValuePrefix.Text = o.ValuePrefix;
       edEncoding.Text = o.Encoding;
       cbWarningByValue.Checked = o.WarningByValue;
       // Warning bounds are Int64, and decimal holds every Int64 exactly.
-      edWarningMinValue.Minimum = (Decimal)Int64.MinValue;
-      edWarningMinValue.Maximum = (Decimal)Int64.MaxValue;
-      edWarningMinValue.Value = (Decimal)o.WarningMinValue;
-      edWarningMaxValue.Minimum = (Decimal)Int64.MinValue;
-      edWarningMaxValue.Maximum = (Decimal)Int64.MaxValue;
-      edWarningMaxValue.Value = (Decimal)o.WarningMaxValue;
+      edWarningMinValue.Minimum = Int64.MinValue;
+      edWarningMinValue.Maximum = Int64.MaxValue;
+      edWarningMinValue.Value = o.WarningMinValue;
+      edWarningMaxValue.Minimum = Int64.MinValue;
+      edWarningMaxValue.Maximum = Int64.MaxValue;
+      edWarningMaxValue.Value = o.WarningMaxValue;
 
       // The wizard hides the warning row and shrinks the panel to end at the encoding box: 208 -
       // 166 = 42 px less at the designer layout.

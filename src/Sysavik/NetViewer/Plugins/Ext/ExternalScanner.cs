@@ -96,8 +96,7 @@ namespace Sysavik.NetViewer.Plugins.Ext
           if (o.ExtractValue) {
             process.StartInfo.RedirectStandardOutput = true;
             // An unknown encoding name throws here and ends as UnableToExecuteError.
-            Encoding encoding = Encoding.GetEncoding(o.Encoding);
-            process.StartInfo.StandardOutputEncoding = encoding;
+            process.StartInfo.StandardOutputEncoding = Encoding.GetEncoding(o.Encoding);
           }
 
           Stopwatch stopwatch = new Stopwatch();
@@ -160,8 +159,8 @@ namespace Sysavik.NetViewer.Plugins.Ext
           }
 
           // The exit-code check comes first, so an inactive result hides any value warning.
-          if (o.InactiveByExitCode && Between((Int64)exitCode,
-            (Int64)o.InactiveMinExitCode, (Int64)o.InactiveMaxExitCode))
+          if (o.InactiveByExitCode && Between(exitCode,
+            o.InactiveMinExitCode, o.InactiveMaxExitCode))
           { 
             OnError(ErroneousExitCodeError, message); 
           } 

@@ -22,8 +22,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
         {
             // The options must be MultiPingOptions, as returned by LoadOptions; any other type
             // fails this cast.
-            MultiPingScanner scanner = new MultiPingScanner(address, (MultiPingOptions)options, callback, userObject);
-            return scanner;
+            return new MultiPingScanner(address, (MultiPingOptions)options, callback, userObject);
         }
 
         public override IEnumerable<IPluginEditor> GetEditors()

@@ -123,7 +123,6 @@ namespace Sysavik.NetViewer.Plugins.ICMP
             {
                 try
                 {
-                    ((IDisposable)ping).Dispose();
                     ping.Dispose();
                 }
                 catch
@@ -205,8 +204,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
                 SocketException socEx = ex as SocketException;
                 if (socEx != null)
                 {
-                    int errorCode = Scanner.GetSocketErrorCode(socEx.SocketErrorCode);
-                    return errorCode;
+                    return Scanner.GetSocketErrorCode(socEx.SocketErrorCode);
                 }
 
                 ex = ex.InnerException;

@@ -107,7 +107,6 @@ namespace Sysavik.NetViewer.Plugins.ICMP
 			{
 				try
 				{
-					((IDisposable)ping).Dispose();
 					ping.Dispose();
 					ping = null;
 				}

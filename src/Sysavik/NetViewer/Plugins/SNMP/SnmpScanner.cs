@@ -119,7 +119,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
         {            
             SnmpOptions options = (SnmpOptions)this.Options;
             
-            switch ((SnmpVersion)options.Version)
+            switch (options.Version)
             {
                 #region case SnmpVersion.SNMPv1:
                 
@@ -166,7 +166,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                     }
                     else if (!string.IsNullOrEmpty(options.UserName))
                     {
-                        scopedPdu.AddUser(System.Text.Encoding.UTF8.GetBytes(options.UserName));
+                        scopedPdu.AddUser(Encoding.UTF8.GetBytes(options.UserName));
                     }
                     else
                     {

@@ -101,8 +101,7 @@ namespace Sysavik.NetViewer.Plugins.WMI
         {
             if (base.DecodeValue(prop, out value))
             {
-                var opts = (TemperatureOptions)Options;
-                switch (opts.Unit)
+                switch (temperatureOptions.Unit)
                 {
                     // value / 10 - 273.15
                     case TemperatureOptions.MeasureUnit.Celsius:
