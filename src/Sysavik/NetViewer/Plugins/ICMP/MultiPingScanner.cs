@@ -140,7 +140,7 @@ namespace Sysavik.NetViewer.Plugins.ICMP
             int successCount = 0;
             long totalMs = 0;
 
-            ScanResult lastError = null;
+            ScanResult firstError = null;
             StringBuilder details = new StringBuilder();
 
             for (int i = 0; i < scanResults.Length; i++)
@@ -156,9 +156,9 @@ namespace Sysavik.NetViewer.Plugins.ICMP
                     else
                     {
                         // The first failed request is the one reported when nothing succeeded.
-                        if (lastError == null)
+                        if (firstError == null)
                         {
-                            lastError = scanResult;
+                            firstError = scanResult;
                         }
                     }
 
@@ -185,9 +185,9 @@ namespace Sysavik.NetViewer.Plugins.ICMP
                 }
                 return;
             }
-            else if (lastError != null)
+            else if (firstError != null)
             {
-                base.OnCompleted(lastError);
+                base.OnCompleted(firstError);
                 return;
             }
 

@@ -578,9 +578,9 @@ namespace Sysavik.NetViewer.Plugins.SNMP
             {
                 foreach (Control control in Parent.Controls)
                 {
-                    MeasureUnitPluginEditor combobox = control as MeasureUnitPluginEditor;
-                    if (combobox != null)
-                        return combobox;
+                    MeasureUnitPluginEditor editor = control as MeasureUnitPluginEditor;
+                    if (editor != null)
+                        return editor;
                 }
             }
             return null;

@@ -38,22 +38,22 @@ namespace Sysavik.NetViewer.Plugins.SNMP
         
         /// <summary>
         /// Builds a fresh request carrying every configured OID, with the PDU type taken from
-        /// options; version-specific framing comes from BuildPduBuilder.
+        /// options; version-specific framing comes from CreateClient.
         /// </summary>
         byte[] BuildSnmpPacket()
         {                                                            
             SnmpOptions snmpOptions = (SnmpOptions)this.Options;
             
-            SnmpClient pdu = BuildPduBuilder();
+            SnmpClient client = CreateClient();
             
             foreach (string oid in snmpOptions.OidList)
             {
-                pdu.GetPdu().GetVarBinds().AddOid(oid);
+                client.GetPdu().GetVarBinds().AddOid(oid);
             }
             
-            pdu.GetPdu().SetPduTypeValue(snmpOptions.PduType);
+            client.GetPdu().SetPduTypeValue(snmpOptions.PduType);
             
-            return pdu.GetPduBytes();
+            return client.GetPduBytes();
         }
         
         protected override void OnAddressResolved(IPAddress[] ipAddresses)
@@ -115,7 +115,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
         /// Builds a client matching the configured version; it is used both to encode the request
         /// and to decode the reply, so both must see the same options.
         /// </summary>
-        SnmpClient BuildPduBuilder()
+        SnmpClient CreateClient()
         {            
             SnmpOptions options = (SnmpOptions)this.Options;
             
@@ -141,7 +141,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                 
                 case SnmpVersion.SNMPv3:
                     
-                    SnmpV3Client scopedPdu = new SnmpV3Client();
+                    SnmpV3Client client = new SnmpV3Client();
                     
                     // Privacy is applied only together with authentication; a privacy protocol set
                     // without authentication is ignored.
@@ -149,7 +149,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                     {
                         if (options.Privacy != PrivacyProtocol.None)
                         {
-                            scopedPdu.AddAuthPrivUser(
+                            client.AddAuthPrivUser(
                                 Encoding.UTF8.GetBytes(options.UserName),
                                 Encoding.UTF8.GetBytes(options.AuthPassword),
                                 options.Authentication,
@@ -158,7 +158,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                         }
                         else
                         {
-                            scopedPdu.AddAuthUser(
+                            client.AddAuthUser(
                                 Encoding.UTF8.GetBytes(options.UserName),
                                 Encoding.UTF8.GetBytes(options.AuthPassword),
                                 options.Authentication);
@@ -166,14 +166,14 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                     }
                     else if (!string.IsNullOrEmpty(options.UserName))
                     {
-                        scopedPdu.AddUser(Encoding.UTF8.GetBytes(options.UserName));
+                        client.AddUser(Encoding.UTF8.GetBytes(options.UserName));
                     }
                     else
                     {
-                        scopedPdu.AddAnonymousUser();
+                        client.AddAnonymousUser();
                     }
                     
-                    return scopedPdu;
+                    return client;
 
                 #endregion
 
@@ -236,16 +236,16 @@ namespace Sysavik.NetViewer.Plugins.SNMP
                 
                 try
                 {                  
-                    SnmpClient pduBuilder = BuildPduBuilder();
+                    SnmpClient client = CreateClient();
                     
-                    pduBuilder.ParsePdu(data, length);
+                    client.ParsePdu(data, length);
                     
                     StringBuilder text = new StringBuilder();
                     
                     // Wizard mode only lists OID and value pairs and always succeeds with value 0.
                     if (this.Options.IsWizard)
                     {
-                        foreach (VarBinding bind in pduBuilder.GetPdu())
+                        foreach (VarBinding bind in client.GetPdu())
                         {
                             text.AppendLine();
                             text.Append(bind.GetOid());
@@ -270,7 +270,7 @@ namespace Sysavik.NetViewer.Plugins.SNMP
 
                         // Only counter, integer and gauge values take part in the range checks;
                         // other types are just listed in the text.
-                        foreach (VarBinding bind in pduBuilder.GetPdu())
+                        foreach (VarBinding bind in client.GetPdu())
                         {
                             long value;
                             if (IsNumeric(bind.GetValue(), out value))

@@ -105,7 +105,7 @@ namespace Sysavik.NetViewer.Plugins.WMI
 
                 using (ManagementObjectSearcher objectSearcher = new ManagementObjectSearcher(managementScope, objectQuery, enumerationOptions))
                 {
-                    List<PropertyData> value = new List<PropertyData>();
+                    List<PropertyData> properties = new List<PropertyData>();
                     List<ManagementBaseObject> objects = new List<ManagementBaseObject>();
                     foreach (ManagementBaseObject managementObject in objectSearcher.Get())
                     {
@@ -114,14 +114,14 @@ namespace Sysavik.NetViewer.Plugins.WMI
                         objects.Add(managementObject);
                         foreach (PropertyData prop in managementObject.Properties)
                         {
-                            value.Add(prop);
+                            properties.Add(prop);
                         }
                     }
                     try
                     {
                         // Details are built from every property, including ones that do not decode
                         // to a number.
-                        string details = GetDetails(value);
+                        string details = GetDetails(properties);
                         // The wizard only checks that the query runs and reports success with
                         // value 0.
                         if (Options.IsWizard)
@@ -133,7 +133,7 @@ namespace Sysavik.NetViewer.Plugins.WMI
                         List<long> data = new List<long>();
 
                         long val;
-                        foreach (PropertyData pd in value)
+                        foreach (PropertyData pd in properties)
                         {
                             if (DecodeValue(pd, out val))
                             {
